@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The drone device. App checks it every frame and starts it while it is not started.
+/// </summary>
+public class DeviceDrone
+{
+    private App mApp = null;
+
+    public bool mIsStarted = false;
+
+    public void Init(App aApp)
+    {
+        Debug.Log("DeviceDrone.Init");
+        mApp = aApp;
+    }
+
+    public void Start()
+    {
+        Debug.Log("DeviceDrone.Start");
+        mIsStarted = true;
+    }
+
+    public void Check()
+    {
+    }
+}
