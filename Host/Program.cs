@@ -165,7 +165,7 @@ public static class Host
                 Frames((int)Math.Round(F(a[1]) / Engine.mDeltaTime));
                 break;
             case "show":
-                Show(a[1]);
+                Show(aLine.Substring(5).Trim());
                 break;
             default:
                 Console.WriteLine("host: unknown command " + a[0]);
@@ -181,7 +181,7 @@ public static class Host
 
     static GameObject Found(string aPath)
     {
-        GameObject g = GameObject.FindAll(aPath, true).FirstOrDefault();
+        GameObject g = GameObject.FindAll(aPath, false).FirstOrDefault() ?? GameObject.FindAll(aPath, true).FirstOrDefault();
         if (g == null) throw new ArgumentException("no object " + aPath);
         return g;
     }

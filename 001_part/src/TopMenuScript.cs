@@ -271,6 +271,7 @@ public class TopMenuScript : MonoBehaviour
             // EditSelected works on the current selection.
             MapObstacleScript ms = MapObstacleScript.InstatiateMapObstacle(Data.mApp.mMap.mGOParentObstacles, Data.mApp.mMap, "New obstacle", new Vector3(0, 0, 0.5f), new Vector3(1, 1, 1));
             Data.mApp.mMap.mObstacles.Add(ms);
+            Data.mApp.mToolbarObstacles.pupulateTreeview();
             Data.mApp.mMap.Select(ms);
             PanelEditObstacleScript.EditSelected();
         }

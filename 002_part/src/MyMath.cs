@@ -81,7 +81,7 @@ public static class MyMath
 
 
         if (aUseSpaces)
-            return String.Format("{0} {1:2.3}", aDegrees, aMilis);
+            return String.Format("{0} {1:00.000}", aDegrees, aMilis);
         else
             return String.Format("{0}°{1:00.000}'", aDegrees, aMilis);
     }

@@ -457,6 +457,7 @@ public class Map {
 
     // Clear the selection and the lists
     SelectClear();
+    foreach (MapPanelScript p in mPanels) UnityEngine.Object.Destroy(p.gameObject);
     mPanels.Clear();
     mPanelsSelected.Clear();
     
@@ -559,6 +560,7 @@ public class Map {
 
     // Clear the selection and the lists
     SelectClear();
+    foreach (MapObstacleScript o in mObstacles) UnityEngine.Object.Destroy(o.gameObject);
     mObstacles.Clear();
     mObstacleSelected = null;
     
@@ -614,6 +616,7 @@ public class Map {
 
     // Clear the selection and the lists
     SelectClear();
+    foreach (MapPresetScript p in mPresets) UnityEngine.Object.Destroy(p.gameObject);
     mPresets.Clear();
     mPresetSelected = null;
     
@@ -802,9 +805,8 @@ public class Map {
 
       // Pos and euler angles in hyperion coords
       Vector3 localPos = POS_U2H(mpr.gameObject.transform.localPosition);
-      // The angles are read from the cube child, while the status string reads them from the
-      // preset's own object.
-      Vector3 localEuler = Mathf.PI / 180f * ROT_U2H(mpr.mGameObject_cube.transform.localEulerAngles); //radians
+      // The angles are read from the preset's own object, which setParams turns.
+      Vector3 localEuler = Mathf.PI / 180f * ROT_U2H(mpr.gameObject.transform.localEulerAngles); //radians
 
       SW.WriteLine(string.Format("{0} , {1},{2},{3} , {4},{5},{6}",
                                  mpr.mName, localPos[0], localPos[1], localPos[2], localEuler[0], localEuler[1], localEuler[2]));
