@@ -165,7 +165,9 @@ public static class Host
                 Frames((int)Math.Round(F(a[1]) / Engine.mDeltaTime));
                 break;
             case "show":
-                Show(aLine.Substring(5).Trim());
+                int n = 0;
+                bool nth = a.Length > 2 && int.TryParse(a[a.Length - 1], out n);
+                Show(string.Join(" ", a.Skip(1).Take(a.Length - (nth ? 2 : 1))), n);
                 break;
             default:
                 Console.WriteLine("host: unknown command " + a[0]);
@@ -179,9 +181,12 @@ public static class Host
 
     static KeyCode Key(string aName) { return (KeyCode)Enum.Parse(typeof(KeyCode), aName, true); }
 
-    static GameObject Found(string aPath)
+    /// <summary>
+    /// The Nth object that GameObject.Find's rules match for aPath, active ones first.
+    /// </summary>
+    static GameObject Found(string aPath, int aIndex = 0)
     {
-        GameObject g = GameObject.FindAll(aPath, false).FirstOrDefault() ?? GameObject.FindAll(aPath, true).FirstOrDefault();
+        GameObject g = GameObject.FindAll(aPath, false).Concat(GameObject.FindAll(aPath, true).Where(o => !o.activeInHierarchy)).ElementAtOrDefault(aIndex);
         if (g == null) throw new ArgumentException("no object " + aPath);
         return g;
     }
@@ -225,9 +230,9 @@ public static class Host
         return string.Format(CultureInfo.InvariantCulture, "({0:F3}, {1:F3}, {2:F3})", Math.Round(v.x, 3) + 0.0, Math.Round(v.y, 3) + 0.0, Math.Round(v.z, 3) + 0.0);
     }
 
-    static void Show(string aPath)
+    static void Show(string aPath, int aIndex)
     {
-        GameObject g = Found(aPath);
+        GameObject g = Found(aPath, aIndex);
         Transform t = g.transform;
         Console.WriteLine("show " + aPath + " active=" + g.activeSelf + " position=" + V(t.position) + " euler=" + V(t.eulerAngles) + " scale=" + V(t.localScale));
         Text text = g.GetComponent<Text>();
