@@ -28,11 +28,6 @@ namespace UnityEngine
         {
             return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 
     public struct Vector3
@@ -62,7 +57,6 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -171,17 +165,12 @@ namespace UnityEngine
             return (float)d;
         }
 
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
-        }
     }
 
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Rad2Deg = (float)(180.0 / Math.PI);
-        public const float Deg2Rad = (float)(Math.PI / 180.0);
 
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
