@@ -26,6 +26,16 @@ public class StartTests
     }
 
     [Fact]
+    public void ToastsStackWhileShownAndFadeOutAfterFiveSeconds()
+    {
+        string output = new HostRun().Run("show Toast/ToastText\nclick Button_mm_view\nclick Button_mi_view_axes\nwait 5.5\nclick Button_mm_view\nclick Button_mi_view_axes");
+        Assert.Contains("text=Loaded project config file", HostRun.Show(output, "Toast/ToastText"));
+        // The eight toasts of the start are still shown, each reserving 3 above the bottom margin
+        Assert.Contains("MyToast ymax=24   message=Coordinate system visible: False", output);
+        Assert.Contains("MyToast ymax=0   message=Coordinate system visible: True", output);
+    }
+
+    [Fact]
     public void FrameLoopStartsTheDroneDeviceOnce()
     {
         string output = new HostRun().Run("wait 3");

@@ -17,7 +17,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public static float mDeltaTime = 0.02f;
+        public static float mDeltaTime = 0.01f;
         public static int mFrame = 0;
         public static bool mQuit = false;
 
@@ -274,7 +274,8 @@ namespace UnityEngine
                     continue;
                 }
                 if ((co.mWait is WaitForEndOfFrame) != aEndOfFrame || co.mResumeFrame > mFrame) continue;
-                if (co.mWait is WaitForSeconds && mTime < co.mResumeTime) continue;
+                // A small tolerance keeps float sums of frame times from costing an extra frame
+                if (co.mWait is WaitForSeconds && mTime < co.mResumeTime - 1e-4f) continue;
                 Advance(co);
             }
             mCoroutines.RemoveAll(c => c.mDone);
