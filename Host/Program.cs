@@ -116,9 +116,9 @@ public static class Host
         switch (a[0])
         {
             case "click":
-                Button button = Pick<Button>(a[1], a.Length > 2 ? int.Parse(a[2]) : 0);
+                Button button = Pick<Button>(PathOf(a, 1, out int index), index);
                 if (button.interactable) button.onClick.Invoke();
-                else Console.WriteLine("host: " + a[1] + " is not interactable");
+                else Console.WriteLine("host: " + PathOf(a, 1, out index) + " is not interactable");
                 break;
             case "type":
                 string[] parts = aLine.Split(' ', 3);
@@ -138,7 +138,8 @@ public static class Host
                 break;
             case "mouse":
                 int mb = int.Parse(a[1]);
-                Input.mousePosition = a.Length > 3 ? new Vector3(F(a[2]), F(a[3]), 0) : Flat(Camera.main.WorldToScreenPoint(Found(a[2]).transform.position));
+                Input.mousePosition = a.Length == 4 && float.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(a[3], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)
+                    ? new Vector3(x, y, 0) : Flat(Camera.main.WorldToScreenPoint(Found(string.Join(" ", a.Skip(2))).transform.position));
                 Input.SetMouseButton(mb, true);
                 Frames(1);
                 Input.SetMouseButton(mb, false);
@@ -165,9 +166,7 @@ public static class Host
                 Frames((int)Math.Round(F(a[1]) / Engine.mDeltaTime));
                 break;
             case "show":
-                int n = 0;
-                bool nth = a.Length > 2 && int.TryParse(a[a.Length - 1], out n);
-                Show(string.Join(" ", a.Skip(1).Take(a.Length - (nth ? 2 : 1))), n);
+                Show(PathOf(a, 1, out int n), n);
                 break;
             default:
                 Console.WriteLine("host: unknown command " + a[0]);
@@ -176,6 +175,16 @@ public static class Host
     }
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>
+    /// The path from word aFrom on (it may hold spaces), less a last word that is a number N.
+    /// </summary>
+    static string PathOf(string[] a, int aFrom, out int aIndex)
+    {
+        aIndex = 0;
+        bool nth = a.Length > aFrom + 1 && int.TryParse(a[a.Length - 1], out aIndex);
+        return string.Join(" ", a.Skip(aFrom).Take(a.Length - aFrom - (nth ? 1 : 0)));
+    }
 
     static Vector3 Flat(Vector3 v) { return new Vector3(v.x, v.y, 0); }
 

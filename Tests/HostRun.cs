@@ -58,7 +58,7 @@ public sealed class HostRun
             Assert.True(p.WaitForExit(60000), "host did not stop");
             string text = output.Result;
             Assert.DoesNotMatch("(?m)^\\w*Exception: ", text);
-            Assert.DoesNotContain("host: no ", text);
+            Assert.DoesNotMatch("(?m)^host: .*: no (object|active) ", text);
             return text;
         }
     }
