@@ -195,7 +195,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     object v = f.GetValue(aSource);
                     if (v is Object o && aMap.TryGetValue(o, out Object mapped)) v = mapped;
                     else if (v is Events.UnityEvent) v = Activator.CreateInstance(v.GetType());

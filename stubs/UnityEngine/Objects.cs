@@ -32,6 +32,8 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public override bool Equals(object o) { return base.Equals(o); }
+        public override int GetHashCode() { return base.GetHashCode(); }
 
         public static void Destroy(Object aObject) { Destroy(aObject, 0); }
 
