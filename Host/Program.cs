@@ -116,9 +116,10 @@ public static class Host
         switch (a[0])
         {
             case "click":
-                Button button = Pick<Button>(PathOf(a, 1, out int index), index);
+                string path = PathOf(a, 1, out int index);
+                Button button = Pick<Button>(path, index);
                 if (button.interactable) button.onClick.Invoke();
-                else Console.WriteLine("host: " + PathOf(a, 1, out index) + " is not interactable");
+                else Console.WriteLine("host: " + path + " is not interactable");
                 break;
             case "type":
                 string[] parts = aLine.Split(' ', 3);

@@ -200,18 +200,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool mEnabled = true;
 
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set
-            {
-                if (mEnabled == value) return;
-                bool was = isActiveAndEnabled;
-                mEnabled = value;
-                if (this is MonoBehaviour b && !was && isActiveAndEnabled) Engine.Enable(b);
-                else if (this is MonoBehaviour b2 && was && !isActiveAndEnabled) Engine.Send(b2, "OnDisable");
-            }
-        }
+        public bool enabled { get { return mEnabled; } }
 
         public bool isActiveAndEnabled { get { return mEnabled && !mDestroyed && mGameObject.activeInHierarchy; } }
     }
