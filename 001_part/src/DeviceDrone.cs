@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The drone device. App checks it every frame and starts it while it is not started.
+/// Plain stand-in for the drone device: none is attached, so Start only marks it started and Check
+/// does nothing. App checks it every frame and starts it while it is not started.
 /// </summary>
 public class DeviceDrone
 {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The program's options. App creates it and initialises it with itself.
+/// Plain stand-in for the program's options: no options file is read or kept. App creates it and
+/// initialises it with itself.
 /// </summary>
 public class Options
 {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Steps the sensors; App calls Step once a second.
+/// Plain stand-in for the sensors: none are attached, so Step does nothing. App creates and
+/// initialises it and calls Step once a second.
 /// </summary>
 public class SensorMaster
 {
