@@ -135,6 +135,9 @@ public class HelperTests
         map.mObstacles.Add(MapObstacleScript.InstatiateMapObstacle(map.mGOParentObstacles, map, "Tree", new Vector3(1, 1, 0), new Vector3(1, 1, 1)));
         map.Select(map.mObstacles[0]);
         map.ClearProject();
+        Engine.Step();
+        Assert.Equal(0, map.mGOParentObstacles.transform.childCount);
+        Assert.True(map.mProjectSaved);
         Assert.Null(map.mProjectFolder);
         Assert.Empty(map.mObstacles);
         Assert.Null(map.mObstacleSelected);

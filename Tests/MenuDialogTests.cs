@@ -100,16 +100,14 @@ public class MenuDialogTests
     }
 
     [Fact]
-    public void FileExitAsksToSaveOnlyWhenThereAreUnsavedChanges()
+    public void FileExitWithUnsavedChangesQuitsUnsavedOnCancel()
     {
         HostRun host = HostRun.Sample();
-        string saved = host.Run(Mi("file", "save") + Mi("file", "exit"));
-        Assert.Contains("host: application quit", saved);
-        Assert.DoesNotContain("PanelConfirmScript.ShowDialog", saved);
-
-        string changed = host.Run(Mi("file", "save") + Mi("project", "homebase") + "click Button_OK\n" + Mi("file", "exit"));
-        int dialog = changed.IndexOf("PanelConfirmScript.ShowDialog");
-        Assert.True(dialog >= 0 && dialog < changed.IndexOf("host: application quit"));
+        string before = host.ProjectFile("homebase.txt");
+        string changed = host.Run(Mi("project", "homebase") + "type InputField_X 7\nclick Button_OK\n" + Mi("file", "exit") + "show Text_Caption\nclick Button_Cancel");
+        Assert.Equal("Save project before exiting?", Field(changed, "Text_Caption"));
+        Assert.Contains("host: application quit", changed);
+        Assert.Equal(before, host.ProjectFile("homebase.txt"));
     }
 
     [Fact]
@@ -189,9 +187,8 @@ public class MenuDialogTests
     [Fact]
     public void ObstaclesAddEditAndDeleteKeepTheListInStep()
     {
-        // The new obstacle is picked in the list before Edit: Add selects it without enabling Edit
         string output = HostRun.Sample().Run("click ToolbarObstacles/Button_add\nshow InputField_Name\nshow InputField_Z\nclick Button_OK\n"
-            + "show " + OL + "/Text\nshow " + OL + "/Text 1\nclick " + OL + " 1\n" + Mi("obstacles", "edit")
+            + "show " + OL + "/Text\nshow " + OL + "/Text 1\n" + Mi("obstacles", "edit")
             + "type InputField_X 2\ntype InputField_Y 3\ntype InputField_Z 1\ntype InputField_SizeX 2\ntype InputField_SizeY 4\ntype InputField_SizeZ 6\nclick Button_OK\n"
             + "show Map/Obstacles/New obstacle\nshow Map/Obstacles/New obstacle/obstacle_cube\n"
             + "click " + OL + "\nclick ToolbarObstacles/Button_delete\nshow Text_Caption\nclick Button_OK\nshow " + OL + "/Text");
@@ -210,13 +207,12 @@ public class MenuDialogTests
     [Fact]
     public void PresetsAddEditInDegreesAndDelete()
     {
-        // Key D deletes the added preset: Add selects it without enabling the Delete item
         HostRun host = HostRun.Sample();
         string output = host.Run("mouse 0 Map/Presets/View1/preset_cube\n" + Mi("presets", "edit") + "show InputField_Name\nshow InputField_Y\n"
             + "type InputField_X 2\ntype InputField_rY 30\ntype InputField_rZ 90\nclick Button_OK\nshow Map/Presets/View1\n"
             + Mi("presets", "edit") + "show InputField_rY\nshow InputField_rZ\nclick Button_Cancel\n"
             + Mi("presets", "add") + "show InputField_Name\nclick Button_OK\nshow Map/Presets/New preset\n"
-            + "key D\nshow Text_Caption\nclick Button_OK\n" + Mi("file", "save"));
+            + Mi("presets", "delete") + "show Text_Caption\nclick Button_OK\n" + Mi("file", "save"));
         Assert.Equal("View1", Field(output, "InputField_Name", 0));
         Assert.Equal(-5f, Num(Field(output, "InputField_Y")));
         // Map rotation (0, 30, 90) degrees is Unity (0, -90, -30), shown as (0, 270, 330)

@@ -2,7 +2,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Four slips that gave wrong results; each test failed before its mend.
+/// Slips that gave wrong results; each test failed before its mend.
 /// </summary>
 public class SlipTests
 {
@@ -40,5 +40,27 @@ public class SlipTests
         // (400, 248) is where P1's glass shows from the default camera
         string output = host.Run("click Button_mm_file\nclick Button_mi_file_open\ntype InputField_Path " + empty + "\nclick Button_Load\nmouse 0 400 248\nshow TextInfo");
         Assert.Contains("text=Nothing selected", HostRun.Show(output, "TextInfo"));
+    }
+
+    [Fact]
+    public void ExitRightAfterALoadQuitsAndWithChangesWaitsForItsAnswer()
+    {
+        HostRun host = HostRun.Sample();
+        string loaded = host.Run("click Button_mm_file\nclick Button_mi_file_exit");
+        Assert.DoesNotContain("PanelConfirmScript.ShowDialog", loaded);
+        Assert.Contains("host: application quit", loaded);
+
+        string changed = host.Run("click Button_mm_project\nclick Button_mi_project_homebase\ntype InputField_X 7\nclick Button_OK\n"
+            + "click Button_mm_file\nclick Button_mi_file_exit\nclick Button_OK");
+        Assert.Contains("\n7,2,0,", host.ProjectFile("homebase.txt"));
+        Assert.True(changed.IndexOf("PanelConfirmScript.onButtonOKClick") < changed.IndexOf("host: application quit"));
+    }
+
+    [Fact]
+    public void MenuAddSelectsTheNewObstacleForTheMenuItemsAndTheInfo()
+    {
+        string output = HostRun.Sample().Run("click Button_mm_obstacles\nclick Button_mi_obstacles_add\nclick Button_OK\nshow TextInfo\nshow Button_mi_obstacles_delete");
+        Assert.Contains("text=Obstacle name:  New obstacle", HostRun.Show(output, "TextInfo"));
+        Assert.Contains("interactable=True", HostRun.Show(output, "Button_mi_obstacles_delete"));
     }
 }

@@ -187,13 +187,16 @@ public class TopMenuScript : MonoBehaviour
         {
             Debug.Log("TopMenuScript.on_miClick mi_file_exit");
 
-            // ShowDialog returns without waiting for an answer, and Application.Quit runs right
-            // after it. Application.Quit has no effect in the editor.
+            // ShowDialog returns without waiting for an answer, so its callbacks quit: OK saves
+            // first, Cancel does not. Application.Quit has no effect in the editor.
             if (Data.mApp.mMap.mProjectSaved == false)
             {
-                PanelConfirmScript.ShowDialog(Data.mApp.mMainCanvas.gameObject, "Unsaved changes", "Save project before exiting?", Data.mApp.mMap.SaveProject, null);
+                PanelConfirmScript.ShowDialog(Data.mApp.mMainCanvas.gameObject, "Unsaved changes", "Save project before exiting?", () => { Data.mApp.mMap.SaveProject(); Application.Quit(); }, Application.Quit);
             }
-            Application.Quit();
+            else
+            {
+                Application.Quit();
+            }
         }
         else if (aWhat.EndsWith("view_axes"))
         {
@@ -272,7 +275,7 @@ public class TopMenuScript : MonoBehaviour
             MapObstacleScript ms = MapObstacleScript.InstatiateMapObstacle(Data.mApp.mMap.mGOParentObstacles, Data.mApp.mMap, "New obstacle", new Vector3(0, 0, 0.5f), new Vector3(1, 1, 1));
             Data.mApp.mMap.mObstacles.Add(ms);
             Data.mApp.mToolbarObstacles.pupulateTreeview();
-            Data.mApp.mMap.Select(ms);
+            SelectObstacle(ms);
             PanelEditObstacleScript.EditSelected();
         }
         else if (aWhat.EndsWith("obstacles_edit"))
@@ -297,7 +300,7 @@ public class TopMenuScript : MonoBehaviour
             Debug.Log("TopMenuScript.on_miClick mi_presets_add");
             MapPresetScript mp = MapPresetScript.InstatiateMapPreset(Data.mApp.mMap.mGOParentPresets, Data.mApp.mMap, "New preset", new Vector3(0, 0, 0), new Vector3(0, 0, 0));
             Data.mApp.mMap.mPresets.Add(mp);
-            Data.mApp.mMap.Select(mp);
+            SelectPreset(mp);
 
             PanelEditPresetScript.EditSelected();
         }

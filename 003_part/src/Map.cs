@@ -332,9 +332,6 @@ public class Map {
     // Save new project folder to PlayerPrefs
     PlayerPrefs.SetString("ProjectFolder", mProjectFolder);
 
-    // Project is now saved
-    mProjectSaved = true;
-
     //--------------------------------
     // Load the project data files
     LoadConfig();
@@ -345,6 +342,9 @@ public class Map {
     LoadObstacles();
     LoadPresets();
     LoadWiring();
+
+    // Project is now saved; set after the loads, as LoadHomeBase marks it unsaved
+    mProjectSaved = true;
 
     // Message
     MyToast.Show(mParentMonoBehaviour, "Project " + mProjectFolder + " loaded");
@@ -377,9 +377,6 @@ public class Map {
     // No project folder
     mProjectFolder = null;
 
-    // Project is now saved
-    mProjectSaved = true;
-
     // Clear selection just in case
     SelectClear();
 
@@ -387,14 +384,19 @@ public class Map {
     SetHomeBase(0, 0, 0, 0);
     SetConfig(0, 0);
 
-    // Clear lists of scripts
+    // Clear lists of scripts and destroy their objects
+    foreach (MapPanelScript p in mPanels) UnityEngine.Object.Destroy(p.gameObject);
     mPanels.Clear();
-    // The lists are emptied, but the panel, obstacle and preset GameObjects stay in the scene.
+    foreach (MapObstacleScript o in mObstacles) UnityEngine.Object.Destroy(o.gameObject);
     mObstacles.Clear();
+    foreach (MapPresetScript p in mPresets) UnityEngine.Object.Destroy(p.gameObject);
     mPresets.Clear();
 
     // Drone back to zero
     SetDronePose(0, 0, 0, 0, 0, 0);
+
+    // Project is now saved; set after SetHomeBase and SetConfig, which mark it unsaved
+    mProjectSaved = true;
   }
 
 
@@ -1236,8 +1238,7 @@ public class Map {
 
     // Message
     MyToast.Show(mParentMonoBehaviour, "Home base set to " + new Vector3(ax,ay,az).ToString() + "  / "+(aEz*180f/Mathf.PI).ToString() + " degrees");
-    // Every call marks the project unsaved, including the one from LoadHomeBase, so a fresh load
-    // ends unsaved when homebase.txt has a valid line.
+    // Every call marks the project unsaved; LoadProject and ClearProject set it saved afterwards.
     mProjectSaved = false;
   }
 
