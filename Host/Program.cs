@@ -123,7 +123,9 @@ public static class Host
                 break;
             case "type":
                 string[] parts = aLine.Split(' ', 3);
-                Pick<InputField>(a[1], 0).text = parts.Length > 2 ? parts[2].Replace("\\n", "\n") : "";
+                InputField field = Pick<InputField>(a[1], 0);
+                field.ActivateInputField();
+                field.text = parts.Length > 2 ? parts[2].Replace("\\n", "\n") : "";
                 break;
             case "choose":
                 Pick<Dropdown>(a[1], 0).value = int.Parse(a[2]);

@@ -42,6 +42,10 @@ public class HelperTests
         Assert.Equal("12°30'29\"", MyMath.coords_Decimal2DMSStr(12.5083, false));
         Assert.Equal("12 30 29", MyMath.coords_Decimal2DMSStr(12.5083, true));
         Assert.Equal("12°30.000'", MyMath.coords_Decimal2DMMStr(12.5, false));
+        // Between -1 and 0 the sign stays; spaces separate the parts
+        Assert.Equal("-0 30 0", MyMath.coords_Decimal2DMSStr(-0.5, true));
+        Assert.Equal("-0°30.000'", MyMath.coords_Decimal2DMMStr(-0.5, false));
+        Assert.Equal(-12.50805556, MyMath.coords_Str2Decimal(MyMath.coords_Decimal2DMSStr(-12.5083, true)), 6);
         Assert.Equal(111194.9, MyMath.calculateDistance_m(0, 0, 1, 0), 0);
         Assert.Equal(0.5 * Math.PI, MyMath.getbearing(0, 0, 0, 0.01), 9);
         (double x, double y, double z) = MyMath.rotate_around_gz(1, 0, 0, 0.5 * Math.PI);
@@ -50,7 +54,7 @@ public class HelperTests
         Assert.Equal((0.0, 0.0, 1.0), (Math.Round(x, 9), Math.Round(y, 9), Math.Round(z, 9)));
         (x, y, z) = MyMath.rotate_around_gy(0, 0, 1, 0.5 * Math.PI);
         Assert.Equal((1.0, 0.0, 0.0), (Math.Round(x, 9), Math.Round(y, 9), Math.Round(z, 9)));
-        Assert.Equal(Math.PI * MyMath.EARTH_R_MAX, MyMath.lon2x(180), 3);
+        Assert.Equal(20037508.34, MyMath.lon2x(180), 2);
         Assert.Equal(0.0, MyMath.lat2y(0), 3);
         Assert.Equal(-MyMath.lat2y(45), MyMath.lat2y(-45), 6);
     }

@@ -44,12 +44,16 @@ public sealed class HostRun
 
     public string ProjectFile(string aName) { return System.IO.File.ReadAllText(Path.Combine(mProject, aName)); }
 
-    public string Run(string aScript)
+    /// <summary>
+    /// Runs the host on the script, in the user's locale aLocale where one is given.
+    /// </summary>
+    public string Run(string aScript, string aLocale = null)
     {
         ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
         psi.RedirectStandardInput = true;
         psi.RedirectStandardOutput = true;
         psi.Environment["PERSISTENT_DATA_PATH"] = mData;
+        if (aLocale != null) psi.Environment["LC_ALL"] = aLocale;
         using (Process p = Process.Start(psi))
         {
             System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();

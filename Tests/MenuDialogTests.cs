@@ -77,18 +77,21 @@ public class MenuDialogTests
     public void FileSaveWritesFilesThatLoadBackTheSame()
     {
         HostRun host = HostRun.Sample();
-        host.Run(Mi("file", "save"));
+        // With the obstacle selected, Ctrl adds P1, and Obstacles > Delete deletes the selected panels first
+        host.Run("mouse 0 Map/Obstacles/Tree/obstacle_cube\nhold LeftControl\nmouse 0 Map/Panels/P1/panel_glass\nrelease LeftControl\n"
+            + Mi("obstacles", "delete") + "click Button_OK\n" + Mi("file", "save"));
         Assert.Contains("numInverters = 2\n", host.ProjectFile("config.txt"));
         Assert.Contains("numStringsPerInverter = 2\n", host.ProjectFile("config.txt"));
         Assert.Contains("Tree , 5,5,0 , 1,1,2\n", host.ProjectFile("obstacles.csv"));
         Assert.Contains("View1 , 0,-5,3 , ", host.ProjectFile("presets.csv"));
-        Assert.EndsWith("P1 = 0,0\nP2 = 0,1\nP3 = 1,0\nP4 = -1,-1\n", host.ProjectFile("wiring.txt"));
+        Assert.EndsWith("\nP2 = 0,1\nP3 = 1,0\nP4 = -1,-1\n", host.ProjectFile("wiring.txt"));
         float[] home = Assert.Single(Entries(host, "homebase.txt")).Split(',').Select(Num).ToArray();
         HostRun.Near(new[] { 1f, 2f, 0f }, home.Take(3).ToArray());
         SameAngle(90, home[3] * 180 / Math.PI);
 
         string second = host.Run("show Map/HomeBase\nshow Map/Obstacles/Tree/obstacle_cube\nshow Map/Presets/View1\n"
             + "mouse 0 Map/Panels/P2/panel_glass\nshow TextInfo\nmouse 0 Map/Panels/P4/panel_glass\nshow TextInfo");
+        Assert.Contains("message=Loaded 3 panels", second);
         string homeShow = HostRun.Show(second, "Map/HomeBase");
         HostRun.Near(new[] { 1f, 0f, 2f }, HostRun.Vector(homeShow, "position"));
         HostRun.Near(new[] { 0f, 270f, 0f }, HostRun.Vector(homeShow, "euler"));
@@ -175,7 +178,7 @@ public class MenuDialogTests
         var files = new[] { ("wiring", "wiring.txt"), ("obstacles", "obstacles.csv"), ("presets", "presets.csv") };
         string[] before = files.Select(f => host.ProjectFile(f.Item2)).ToArray();
         string output = host.Run(string.Concat(files.Select(f => Mi(f.Item1, "editfile") + "show Header\nshow InputField_Text\n"
-            + "type InputField_Text ; edited\\nline of " + f.Item2 + "\nclick Button_OK\n")));
+            + "type InputField_Text ; edited\\nline of " + f.Item2 + "\nkey Return\nclick Button_OK\n")));
         for (int i = 0; i < files.Length; i++)
         {
             Assert.Equal(files[i].Item2, Field(output, "Header", i));
@@ -191,7 +194,8 @@ public class MenuDialogTests
             + "show " + OL + "/Text\nshow " + OL + "/Text 1\n" + Mi("obstacles", "edit")
             + "type InputField_X 2\ntype InputField_Y 3\ntype InputField_Z 1\ntype InputField_SizeX 2\ntype InputField_SizeY 4\ntype InputField_SizeZ 6\nclick Button_OK\n"
             + "show Map/Obstacles/New obstacle\nshow Map/Obstacles/New obstacle/obstacle_cube\n"
-            + "click " + OL + "\nclick ToolbarObstacles/Button_delete\nshow Text_Caption\nclick Button_OK\nshow " + OL + "/Text");
+            + "click " + OL + "\nclick ToolbarObstacles/Button_delete\nkey Escape Return\nshow " + OL + "/Text\n"
+            + "click ToolbarObstacles/Button_delete\nshow Text_Caption\nclick Button_OK\nshow " + OL + "/Text");
         Assert.Equal("New obstacle", Field(output, "InputField_Name"));
         Assert.Equal(0.5f, Num(Field(output, "InputField_Z")));
         Assert.Equal("Tree", Field(output, OL + "/Text", 0));
@@ -200,8 +204,10 @@ public class MenuDialogTests
         HostRun.Near(new[] { 2f, 1f, 3f }, HostRun.Vector(HostRun.Show(output, "Map/Obstacles/New obstacle"), "position"));
         HostRun.Near(new[] { 2f, 6f, 4f }, HostRun.Vector(HostRun.Show(output, "Map/Obstacles/New obstacle/obstacle_cube"), "scale"));
         Assert.Equal("Delete selected obstacle?", Field(output, "Text_Caption"));
-        Assert.Contains("message=Deleted 1 obstacle", output);
-        Assert.Equal("New obstacle", Field(output, OL + "/Text", 2));
+        // Escape and Return together cancel
+        Assert.Equal("Tree", Field(output, OL + "/Text", 2));
+        Assert.Single(Regex.Matches(output, "message=Deleted 1 obstacle"));
+        Assert.Equal("New obstacle", Field(output, OL + "/Text", 3));
     }
 
     [Fact]
@@ -233,7 +239,9 @@ public class MenuDialogTests
     [Fact]
     public void ModalDialogsOpenOneAtATimeEscapeCancelsReturnConfirms()
     {
-        string output = HostRun.Sample().Run("click ToolbarWiring/Button_config\nclick ToolbarWiring/Button_config\nclick ToolbarObstacles/Button_add\n"
+        // An empty count fails OK and leaves the dialog the open one
+        string output = HostRun.Sample().Run("click ToolbarWiring/Button_config\ntype InputField_Inverters\nclick Button_OK\n"
+            + "click ToolbarWiring/Button_config\nclick ToolbarObstacles/Button_add\n"
             + "type InputField_Inverters 5\nkey Escape\nclick ToolbarWiring/Button_config\nshow InputField_Inverters\nkey Escape\n"
             + Mi("project", "homebase") + "type InputField_X 7\nkey Return\nshow Map/HomeBase");
         Assert.Equal(2, Regex.Matches(output, "PanelEditElectricScript.Start").Count);
@@ -241,6 +249,25 @@ public class MenuDialogTests
         Assert.Equal("2", Field(output, "InputField_Inverters"));
         Assert.Single(Regex.Matches(output, "PanelEditHomeBaseScript.Start"));
         HostRun.Near(new[] { 7f, 0f, 2f }, HostRun.Vector(HostRun.Show(output, "Map/HomeBase"), "position"));
+    }
+
+    [Fact]
+    public void DialogsAndSavedFilesKeepDecimalPointsUnderACommaLocale()
+    {
+        const string de = "de_DE.UTF-8";
+        HostRun host = HostRun.Sample().Write(("homebase.txt", "1.5,2,0,0\n"), ("obstacles.csv", "Tree, 5.5,5,0, 1,1,2\n"), ("presets.csv", "View1, 0.5,-5,3, 0,0,0\n"));
+        string output = host.Run(Mi("project", "homebase") + "show InputField_X\nclick Button_OK\n"
+            + "mouse 0 Map/Obstacles/Tree/obstacle_cube\n" + Mi("obstacles", "edit") + "click Button_OK\n"
+            + "mouse 0 Map/Presets/View1/preset_cube\n" + Mi("presets", "edit") + "click Button_OK\n"
+            + Mi("file", "save") + "show Map/HomeBase\nshow Map/Obstacles/Tree\nshow Map/Presets/View1", de);
+        string again = host.Run("show Map/HomeBase\nshow Map/Obstacles/Tree\nshow Map/Presets/View1", de);
+        Assert.Equal("1.5", Field(output, "InputField_X"));
+        foreach (string run in new[] { output, again })
+        {
+            HostRun.Near(new[] { 1.5f, 0f, 2f }, HostRun.Vector(HostRun.Show(run, "Map/HomeBase"), "position"));
+            HostRun.Near(new[] { 5.5f, 0f, 5f }, HostRun.Vector(HostRun.Show(run, "Map/Obstacles/Tree"), "position"));
+            HostRun.Near(new[] { 0.5f, 3f, -5f }, HostRun.Vector(HostRun.Show(run, "Map/Presets/View1"), "position"));
+        }
     }
 
     [Fact]

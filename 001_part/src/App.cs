@@ -180,9 +180,8 @@ public class App : MonoBehaviour
             Last1SecUpdate = ts;
             Update1Sec();
         }
-        // This also compares against 1, so Update5Sec runs about once per second like Update1Sec.
-        // It only starts the drone while it is not yet started.
-        if (ts > Last5SecUpdate + 1)
+        // Update5Sec only starts the drone while it is not yet started.
+        if (ts > Last5SecUpdate + 5)
         {
             Last5SecUpdate = ts;
             Update5Sec();

@@ -64,14 +64,13 @@ public class PanelConfirmScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Escape and Return both checked in one frame means both callbacks could run if both keys
-        // go down together.
+        // Escape wins when both keys go down in one frame, so only the cancel callback runs.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Debug.Log("PanelConfirmScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        else if (Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("PanelConfirmScript.Update GetKeyDown Return");
             onButtonOKClick();

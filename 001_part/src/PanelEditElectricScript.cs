@@ -51,7 +51,7 @@ public class PanelEditElectricScript : MonoBehaviour
             Debug.Log("PanelEditElectricScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        else if (Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("PanelEditElectricScript.Update GetKeyDown Return");
             onButtonOKClick();
@@ -68,14 +68,13 @@ public class PanelEditElectricScript : MonoBehaviour
     void onButtonOKClick()
     {
         Debug.Log("PanelEditElectricScript.onButtonOKClick");
-        // The slot is freed before parsing, so a parse failure below leaves this dialog visible
-        // but no longer counted as the open modal.
-        Data.mApp.mCurrentModalDialog = null;
-
         // int.Parse throws on empty or non-numeric text; nothing here checks for zero or negative
         // counts.
         int numInv = int.Parse(InputField_Inverters.text, CultureInfo.InvariantCulture);
         int numStr = int.Parse(InputField_Strings.text, CultureInfo.InvariantCulture);
+
+        // The slot is freed after parsing, so a parse failure leaves this dialog the open modal.
+        Data.mApp.mCurrentModalDialog = null;
 
         Data.mApp.mMap.SetConfig(numInv, numStr);
         // The wiring tree is rebuilt so it lists the new inverter and string counts.

@@ -55,7 +55,7 @@ public class PanelEditHomeBaseScript : MonoBehaviour
             Debug.Log("PanelEditHomeBaseScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        else if (Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("PanelEditHomeBaseScript.Update GetKeyDown Return");
             onButtonOKClick();
@@ -72,12 +72,11 @@ public class PanelEditHomeBaseScript : MonoBehaviour
         Vector3 rot = Map.ROT_U2H(Data.mApp.mMap.mGOParentHomeBase.transform.localEulerAngles);
         float rz = rot[2];
 
-        // ToString uses the current culture while OK parses with the invariant culture; under a
-        // comma decimal separator the shown text may not parse back the same.
-        InputField_X.SetTextWithoutNotify(pos[0].ToString());
-        InputField_Y.SetTextWithoutNotify(pos[1].ToString());
-        InputField_Z.SetTextWithoutNotify(pos[2].ToString());
-        InputField_EZ.SetTextWithoutNotify(rz.ToString());
+        // Shown in the invariant culture, the one that OK parses with.
+        InputField_X.SetTextWithoutNotify(pos[0].ToString(CultureInfo.InvariantCulture));
+        InputField_Y.SetTextWithoutNotify(pos[1].ToString(CultureInfo.InvariantCulture));
+        InputField_Z.SetTextWithoutNotify(pos[2].ToString(CultureInfo.InvariantCulture));
+        InputField_EZ.SetTextWithoutNotify(rz.ToString(CultureInfo.InvariantCulture));
     }
 
     void onButtonOKClick()

@@ -66,7 +66,7 @@ public class PanelEditObstacleScript : MonoBehaviour
             Debug.Log("PanelEditObstacleScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        else if (Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("PanelEditObstacleScript.Update GetKeyDown Return");
             onButtonOKClick();
@@ -83,12 +83,12 @@ public class PanelEditObstacleScript : MonoBehaviour
         // with the X, Y and Z fields.
         Vector3 scaleHCS = Map.POS_U2H(Data.mApp.mMap.mObstacleSelected.mGameObject_cube.transform.localScale);
 
-        InputField_X.SetTextWithoutNotify(posHCS[0].ToString());
-        InputField_Y.SetTextWithoutNotify(posHCS[1].ToString());
-        InputField_Z.SetTextWithoutNotify(posHCS[2].ToString());
-        InputField_SizeX.SetTextWithoutNotify(scaleHCS[0].ToString());
-        InputField_SizeY.SetTextWithoutNotify(scaleHCS[1].ToString());
-        InputField_SizeZ.SetTextWithoutNotify(scaleHCS[2].ToString());
+        InputField_X.SetTextWithoutNotify(posHCS[0].ToString(CultureInfo.InvariantCulture));
+        InputField_Y.SetTextWithoutNotify(posHCS[1].ToString(CultureInfo.InvariantCulture));
+        InputField_Z.SetTextWithoutNotify(posHCS[2].ToString(CultureInfo.InvariantCulture));
+        InputField_SizeX.SetTextWithoutNotify(scaleHCS[0].ToString(CultureInfo.InvariantCulture));
+        InputField_SizeY.SetTextWithoutNotify(scaleHCS[1].ToString(CultureInfo.InvariantCulture));
+        InputField_SizeZ.SetTextWithoutNotify(scaleHCS[2].ToString(CultureInfo.InvariantCulture));
     }
 
     void onButtonOKClick()

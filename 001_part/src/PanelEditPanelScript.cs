@@ -59,7 +59,7 @@ public class PanelEditPanelScript : MonoBehaviour
             Debug.Log("PanelEditPanelScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        else if (Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("PanelEditPanelScript.Update GetKeyDown Return");
             onButtonOKClick();

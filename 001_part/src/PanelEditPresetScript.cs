@@ -66,7 +66,7 @@ public class PanelEditPresetScript : MonoBehaviour
             Debug.Log("PanelEditPresetScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        else if (Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("PanelEditPresetScript.Update GetKeyDown Return");
             onButtonOKClick();
@@ -82,12 +82,12 @@ public class PanelEditPresetScript : MonoBehaviour
         // Rotations are shown in degrees in map axes and converted back to radians on OK.
         Vector3 rotHCS = Map.ROT_U2H(Data.mApp.mMap.mPresetSelected.gameObject.transform.localEulerAngles);
 
-        InputField_X.SetTextWithoutNotify(posHCS[0].ToString());
-        InputField_Y.SetTextWithoutNotify(posHCS[1].ToString());
-        InputField_Z.SetTextWithoutNotify(posHCS[2].ToString());
-        InputField_rX.SetTextWithoutNotify(rotHCS[0].ToString());
-        InputField_rY.SetTextWithoutNotify(rotHCS[1].ToString());
-        InputField_rZ.SetTextWithoutNotify(rotHCS[2].ToString());
+        InputField_X.SetTextWithoutNotify(posHCS[0].ToString(CultureInfo.InvariantCulture));
+        InputField_Y.SetTextWithoutNotify(posHCS[1].ToString(CultureInfo.InvariantCulture));
+        InputField_Z.SetTextWithoutNotify(posHCS[2].ToString(CultureInfo.InvariantCulture));
+        InputField_rX.SetTextWithoutNotify(rotHCS[0].ToString(CultureInfo.InvariantCulture));
+        InputField_rY.SetTextWithoutNotify(rotHCS[1].ToString(CultureInfo.InvariantCulture));
+        InputField_rZ.SetTextWithoutNotify(rotHCS[2].ToString(CultureInfo.InvariantCulture));
     }
 
     void onButtonOKClick()

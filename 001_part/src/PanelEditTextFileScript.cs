@@ -59,9 +59,9 @@ public class PanelEditTextFileScript : MonoBehaviour
             Debug.Log("PanelEditTextFileScript.Update GetKeyDown Escape");
             onButtonCancelClick();
         }
-        // Return saves and closes, so the input field cannot take a typed line break through this
-        // key.
-        if (Input.GetKeyDown(KeyCode.Return))
+        // Return saves and closes only while the input field is not focused; in the focused field
+        // it types a line break.
+        else if (Input.GetKeyDown(KeyCode.Return) && !InputField_text.isFocused)
         {
             Debug.Log("PanelEditTextFileScript.Update GetKeyDown Return");
             onButtonOKClick();

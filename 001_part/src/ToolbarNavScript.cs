@@ -116,7 +116,7 @@ public class ToolbarNavScript : MonoBehaviour
         if (camera_pose_index == -1)
         {
             Camera.main.transform.position = Data.mApp.mMap.mGOParent.transform.TransformPoint(CAMERA_DEFAULT_POS);
-            Camera.main.transform.eulerAngles = CAMERA_DEFAULT_ROT;
+            Camera.main.transform.rotation = Data.mApp.mMap.mGOParent.transform.rotation * Quaternion.Euler(CAMERA_DEFAULT_ROT);
 
             MyToast.Show(Data.mApp, "Default Camera");
             return;

@@ -46,17 +46,18 @@ public static class MyMath
     /// Mercator helpers.
     /// </summary>
     public static double EARTH_R = 6.371e6;
-    public static double EARTH_R_MAX = 6.371137e6;
+    public static double EARTH_R_MAX = 6.378137e6;
     public static double EARTH_R_MIN = 6.3567523142e6;   //radius of earth
 
 
     /// <summary>
-    /// Each part is truncated, not rounded, and the sign stays only on the degrees. For example,
-    /// 12.5083 gives 12°30'29".
+    /// Each part is truncated, not rounded, and the sign stays only on the degrees, also where
+    /// they are 0. For example, 12.5083 gives 12°30'29" and -0.5 gives -0°30'0".
     /// </summary>
     public static String coords_Decimal2DMSStr(Double acoord, bool aUseSpaces)
     {
         int aDegrees, aMinutes, aSeconds;
+        String asign = acoord < 0 ? "-" : "";
         aDegrees = (int)acoord;
         acoord = Math.Abs(acoord - aDegrees) * 60;
         aMinutes = (int)acoord;
@@ -64,32 +65,34 @@ public static class MyMath
         aSeconds = (int)acoord;
 
         if (aUseSpaces)
-            return String.Format("{0} {1} {2}", aDegrees, aMinutes, aSeconds);
+            return String.Format("{0}{1} {2} {3}", asign, Math.Abs(aDegrees), aMinutes, aSeconds);
         else
-            return String.Format("{0}°{1}'{2}\"", aDegrees, aMinutes, aSeconds);
+            return String.Format("{0}{1}°{2}'{3}\"", asign, Math.Abs(aDegrees), aMinutes, aSeconds);
     }
 
     /// <summary>
-    /// Degrees and decimal minutes. For example, 12.5 gives 12°30.000'.
+    /// Degrees and decimal minutes, the sign on the degrees. For example, 12.5 gives 12°30.000'.
     /// </summary>
     public static String coords_Decimal2DMMStr(Double acoord, bool aUseSpaces)
     {
         int aDegrees;
         double aMilis;
+        String asign = acoord < 0 ? "-" : "";
         aDegrees = (int)acoord;
         aMilis = Math.Abs(acoord - aDegrees) * 60;
 
 
         if (aUseSpaces)
-            return String.Format("{0} {1:00.000}", aDegrees, aMilis);
+            return String.Format("{0}{1} {2:00.000}", asign, Math.Abs(aDegrees), aMilis);
         else
-            return String.Format("{0}°{1:00.000}'", aDegrees, aMilis);
+            return String.Format("{0}{1}°{2:00.000}'", asign, Math.Abs(aDegrees), aMilis);
     }
 
     /// <summary>
-    /// Parses strings like "N 12°30'15\"" or "-12:30:15". All unit marks become ':' and commas
-    /// become decimal points. A leading W, S or '-' makes the result negative; any other leading
-    /// non-digit is dropped. Empty input returns 0, and a non-numeric token throws FormatException.
+    /// Parses strings like "N 12°30'15\"", "-12:30:15" or "12 30 15". All unit marks and spaces
+    /// become ':' and commas become decimal points. A leading W, S or '-' makes the result
+    /// negative; any other leading non-digit is dropped. Empty input returns 0, and a non-numeric
+    /// token throws FormatException.
     /// </summary>
     public static Double coords_Str2Decimal(String acoord)
     {
@@ -114,7 +117,7 @@ public static class MyMath
         line = line.Replace(": ", ":");
         line = line.Replace(" :", ":");
         line = line.Replace("  ", " ");
-        line = line.Replace("  ", ":");
+        line = line.Replace(" ", ":");
 
         if (line.Length <= 0)
             return 0;
@@ -127,7 +130,7 @@ public static class MyMath
             if (firstcharacter == 'W' || firstcharacter == 'S' || firstcharacter == '-')
                 asigno = -1;
 
-            line = line.Substring(1);
+            line = line.Substring(1).TrimStart(':');
         }
 
         String[] atokens = line.Split(char.Parse(":"));
@@ -156,7 +159,7 @@ public static class MyMath
         int s = ad > 0 ? 1 : -1;
         int yy = (int)Math.Pow(10, aDecimalPlaces);
 
-        double aresult = (double)((int)(ad * yy + 0.5 * s)) / yy;
+        double aresult = (double)((long)(ad * yy + 0.5 * s)) / yy;
         return aresult;
     }
 

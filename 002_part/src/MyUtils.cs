@@ -58,7 +58,7 @@ public static class MyUtils
 	/// </summary>
 	static public bool CopyTextFileFromResource(string aFilename, string aResPath, string aFilePath)
 	{
-		TextAsset atext = Resources.Load<TextAsset>(Path.Combine(aResPath, Path.GetFileNameWithoutExtension(aFilename)));
+		TextAsset atext = Resources.Load<TextAsset>(Path.Combine(aResPath, Path.GetFileNameWithoutExtension(aFilename)).Replace('\\', '/'));
 		if (atext == null)
 			return false;
 

@@ -355,9 +355,9 @@ public class Map {
   /// Once again , save the project data files
   /// </summary>
   public void SaveProject() {
-    // There is no SavePanels step, so panels.csv is never rewritten here; panel wiring is stored
-    // through wiring.txt only.
+    // panels.csv holds the panels' places and sizes; their wiring is stored through wiring.txt.
     SaveConfig();
+    SavePanels();
     SaveHomeBase();
     SaveObstacles();
     SavePresets();
@@ -416,7 +416,7 @@ public class Map {
     }
 
     // Open file   
-    StreamReader SR = new StreamReader(path);
+    using StreamReader SR = new StreamReader(path);
     string line;
     while ((line=SR.ReadLine()) != null) {
 
@@ -445,7 +445,6 @@ public class Map {
         Debug.Log("Map.LoadConfig mNumStringsPerInverter = " + mNumStringsPerInverter);
       }
     }
-    // The reader is not in a using block, so an exception from Parse leaves the file open.
     SR.Close();
 
     MyToast.Show(mParentMonoBehaviour, "Loaded project config file");
@@ -471,7 +470,7 @@ public class Map {
     }
 
     // Open file   
-    StreamReader SR = new StreamReader(path);
+    using StreamReader SR = new StreamReader(path);
     string line;
     while ((line = SR.ReadLine()) != null) {
       // Ignore comments
@@ -525,7 +524,7 @@ public class Map {
     }
 
     // Open file   
-    StreamReader SR = new StreamReader(path);
+    using StreamReader SR = new StreamReader(path);
     string line;
     while ((line = SR.ReadLine()) != null) {
       // Ignore comments
@@ -574,7 +573,7 @@ public class Map {
     }
 
     // Open file   
-    StreamReader SR = new StreamReader(path);
+    using StreamReader SR = new StreamReader(path);
     string line;
     while ((line = SR.ReadLine()) != null) {
       // Ignore comments
@@ -630,7 +629,7 @@ public class Map {
     }
 
     // Open file   
-    StreamReader SR = new StreamReader(path);
+    using StreamReader SR = new StreamReader(path);
     string line;
     while ((line = SR.ReadLine()) != null) {
       // Ignore comments
@@ -682,7 +681,7 @@ public class Map {
     }
 
     // Open file   
-    StreamReader SR = new StreamReader(path);
+    using StreamReader SR = new StreamReader(path);
     string line;
     while ((line=SR.ReadLine()) != null) {
       // Ignore comments
@@ -758,10 +757,34 @@ public class Map {
     SW.WriteLine("; homebase.txt");
     SW.WriteLine("; x,y,z,Rotz");
 
-    // string.Format uses the current culture; on a culture with a comma decimal sign this writes
-    // extra commas that the loader splits as fields.
-    SW.WriteLine(string.Format("{0},{1},{2},{3}",
+    // Written in the invariant culture, so a comma decimal sign adds no fields.
+    SW.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}",
                                homeposLocal[0], homeposLocal[1], homeposLocal[2], RzRad));
+    SW.Close();
+  }
+
+  // Save Panels file
+  public void SavePanels() {
+
+    Debug.Log("Map.SavePanels");
+
+    // Create a new file
+    StreamWriter SW = new StreamWriter(Path.Combine(mProjectFolder, FILENAME_PANELS));
+
+    // Write to file
+    SW.WriteLine("; " + FILENAME_PANELS);
+    SW.WriteLine("; PanelName, x,y,z, eulerx,eulery,eulerz, width,height");
+    for (int i = 0; i < mPanels.Count; i++) {
+      MapPanelScript mp = mPanels[i];
+
+      // Pos and euler angles in hyperion coords; the glass is 0.05 smaller than the panel
+      Vector3 localPos = POS_U2H(mp.gameObject.transform.localPosition);
+      Vector3 localEuler = Mathf.PI / 180f * ROT_U2H(mp.gameObject.transform.localEulerAngles); //radians
+      Vector3 glass = mp.mGameObject_glass.transform.localScale;
+
+      SW.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}, {1},{2},{3}, {4},{5},{6}, {7},{8}",
+                                 mp.mName, localPos[0], localPos[1], localPos[2], localEuler[0], localEuler[1], localEuler[2], glass.x + 0.05f, glass.z + 0.05f));
+    }
     SW.Close();
   }
 
@@ -785,7 +808,7 @@ public class Map {
       // position.
       Vector3 localScale = POS_U2H(mo.mGameObject_cube.transform.localScale);
 
-      SW.WriteLine(string.Format("{0} , {1},{2},{3} , {4},{5},{6}", 
+      SW.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} , {1},{2},{3} , {4},{5},{6}", 
                                         mo.mName, localPos[0], localPos[1], localPos[2], localScale[0], localScale[1], localScale[2]));
     }
     SW.Close();
@@ -810,7 +833,7 @@ public class Map {
       // The angles are read from the preset's own object, which setParams turns.
       Vector3 localEuler = Mathf.PI / 180f * ROT_U2H(mpr.gameObject.transform.localEulerAngles); //radians
 
-      SW.WriteLine(string.Format("{0} , {1},{2},{3} , {4},{5},{6}",
+      SW.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} , {1},{2},{3} , {4},{5},{6}",
                                  mpr.mName, localPos[0], localPos[1], localPos[2], localEuler[0], localEuler[1], localEuler[2]));
     }
     SW.Close();
@@ -833,7 +856,7 @@ public class Map {
       MapPanelScript mps = mPanels[i];
 
       // Unassigned panels are written with -1,-1 and load back as unassigned.
-      SW.WriteLine(string.Format("{0} = {1},{2}", mps.mName, mps.mInverter , mps.mString));
+      SW.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} = {1},{2}", mps.mName, mps.mInverter , mps.mString));
     }
 
     SW.Close();

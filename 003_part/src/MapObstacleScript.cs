@@ -33,9 +33,8 @@ public class MapObstacleScript : MonoBehaviour
     {
 
         GameObject mGameObject = new GameObject(aName);
-        // With worldPositionStays true the root keeps its world transform while parenting, but
-        // localPosition is overwritten right after anyway.
-        mGameObject.transform.SetParent(aParent.transform, true);
+        // With worldPositionStays false the root takes the parent's rotation and scale.
+        mGameObject.transform.SetParent(aParent.transform, false);
         mGameObject.transform.localPosition = Map.POS_H2U(aPos);
 
 

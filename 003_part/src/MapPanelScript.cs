@@ -26,7 +26,7 @@ public class MapPanelScript : MonoBehaviour
     public int mInverter = -1;
     public int mString = -1;
 
-    GameObject mGameObject_glass;
+    public GameObject mGameObject_glass;
 
     /// <summary>
     /// Rotation is in radians in map coordinates, like MapDrone.SetPose. Width and height are in
@@ -37,7 +37,7 @@ public class MapPanelScript : MonoBehaviour
     {
 
         GameObject mGameObject = new GameObject(aName);
-        mGameObject.transform.SetParent(aParent.transform, true);
+        mGameObject.transform.SetParent(aParent.transform, false);
         mGameObject.transform.localPosition = Map.POS_H2U(aPos);
         mGameObject.transform.localEulerAngles = Mathf.Rad2Deg * Map.ROT_H2U(aRot);
 

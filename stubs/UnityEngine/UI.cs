@@ -95,7 +95,16 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        static InputField mFocused;
+
         public string text = "";
+
+        /// <summary>
+        /// True for the field that the user last typed into (the host focuses it).
+        /// </summary>
+        public bool isFocused { get { return mFocused == this; } }
+
+        public void ActivateInputField() { mFocused = this; }
 
         public void SetTextWithoutNotify(string aText) { text = aText; }
     }
