@@ -25,20 +25,20 @@ public class Map {
    
   
   // Hyperion <-> Unity position
-  public static Vector3 POS_H2U(Vector3 a) { return (new Vector3(a[(int)0], a[(int)2], a[(int)1])); }
+  public static Vector3 POS_H2U(Vector3 a) { return (new Vector3(a[0], a[2], a[1])); }
   /// <summary>
   /// The swap of the second and third components is its own inverse, so H2U and U2H give the same
   /// result; a round trip returns the input unchanged.
   /// </summary>
-  public static Vector3 POS_U2H(Vector3 a) { return (new Vector3(a[(int)0], a[(int)2], a[(int)1])); }
+  public static Vector3 POS_U2H(Vector3 a) { return (new Vector3(a[0], a[2], a[1])); }
 
   // Hyperion <-> Unity rotation
-  public static Vector3 ROT_H2U(Vector3 a) { return (new Vector3(-a[(int)0], -a[(int)2], -a[(int)1])); }
+  public static Vector3 ROT_H2U(Vector3 a) { return (new Vector3(-a[0], -a[2], -a[1])); }
   /// <summary>
   /// Swaps the second and third components and negates all three, so applying it twice returns the
   /// input; used for both directions.
   /// </summary>
-  public static Vector3 ROT_U2H(Vector3 a) { return (new Vector3(-a[(int)0], -a[(int)2], -a[(int)1])); }
+  public static Vector3 ROT_U2H(Vector3 a) { return (new Vector3(-a[0], -a[2], -a[1])); }
 
   // Project file is saved, all is ok - set false when it needs a save
   public bool mProjectSaved = true;
@@ -436,12 +436,12 @@ public class Map {
 
       // Variable name
       if (lineparts[0].ToLower().StartsWith("numinverters")) { 
-        mNumInverters = Int32.Parse(lineparts[1], System.Globalization.CultureInfo.InvariantCulture);
+        mNumInverters = Int32.Parse(lineparts[1], CultureInfo.InvariantCulture);
         Debug.Log("Map.LoadConfig mNumInverters = " + mNumInverters);
       }
 
       if (lineparts[0].ToLower().StartsWith("numstringsperinverter")) { 
-        mNumStringsPerInverter = Int32.Parse(lineparts[1], System.Globalization.CultureInfo.InvariantCulture);
+        mNumStringsPerInverter = Int32.Parse(lineparts[1], CultureInfo.InvariantCulture);
         Debug.Log("Map.LoadConfig mNumStringsPerInverter = " + mNumStringsPerInverter);
       }
     }
@@ -1286,7 +1286,7 @@ public class Map {
     mGOParentDrone.transform.localPosition = POS_H2U(new Vector3(ax, ay, az));
 
     // Set eulers
-    mGOParentDrone.transform.eulerAngles = 57.2957795f * ROT_H2U(new Vector3(af0, af1, af2));
+    mGOParentDrone.transform.eulerAngles = Mathf.Rad2Deg * ROT_H2U(new Vector3(af0, af1, af2));
   }
   
 

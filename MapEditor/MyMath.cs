@@ -133,7 +133,7 @@ public static class MyMath
             line = line.Substring(1).TrimStart(':');
         }
 
-        String[] atokens = line.Split(char.Parse(":"));
+        String[] atokens = line.Split(':');
         if (atokens.Length >= 1)
             adegrees = double.Parse(atokens[0], CultureInfo.InvariantCulture.NumberFormat);
         if (atokens.Length >= 2)
@@ -159,8 +159,7 @@ public static class MyMath
         int s = ad > 0 ? 1 : -1;
         int yy = (int)Math.Pow(10, aDecimalPlaces);
 
-        double aresult = (double)((long)(ad * yy + 0.5 * s)) / yy;
-        return aresult;
+        return (double)((long)(ad * yy + 0.5 * s)) / yy;
     }
 
 

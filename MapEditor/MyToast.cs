@@ -69,7 +69,7 @@ public static class MyToast
 
 		Canvas.ForceUpdateCanvases();
 
-        VerticalLayoutGroup layout2 = GToast.AddComponent<VerticalLayoutGroup>() as VerticalLayoutGroup;
+        VerticalLayoutGroup layout2 = GToast.AddComponent<VerticalLayoutGroup>();
         layout2.padding.left = (int)aPadding;
         layout2.padding.right = (int)aPadding;
         layout2.padding.top = (int)aPadding;
@@ -81,7 +81,7 @@ public static class MyToast
         layout2.childScaleHeight = false;
         layout2.childForceExpandWidth = true;
         layout2.childForceExpandHeight = false;
-        var layout2el = GToast.AddComponent<LayoutElement>() as LayoutElement;
+        var layout2el = GToast.AddComponent<LayoutElement>();
         layout2el.minHeight = 1;
         var content2 = GToast.AddComponent<ContentSizeFitter>();
         content2.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;

@@ -56,7 +56,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     void Start()
     {
-        Debug.Log(string.Format("PanelNavScript.Start"));
+        Debug.Log("PanelNavScript.Start");
 
         GameObject go;
         go = GameObject.Find("Button_Plus");
@@ -89,7 +89,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void LoadViewData()
     {
-        Debug.Log(string.Format("PanelNavScript.LoadViewData"));
+        Debug.Log("PanelNavScript.LoadViewData");
 
     }
 
@@ -136,7 +136,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Plus_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Plus_OnClick"));
+        Debug.Log("PanelNavScript.Button_Plus_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
@@ -155,7 +155,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Minus_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Minus_OnClick"));
+        Debug.Log("PanelNavScript.Button_Minus_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
@@ -174,7 +174,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Up_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Up_OnClick"));
+        Debug.Log("PanelNavScript.Button_Up_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
@@ -193,7 +193,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Down_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Down_OnClick"));
+        Debug.Log("PanelNavScript.Button_Down_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
@@ -212,7 +212,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Left_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Left_OnClick"));
+        Debug.Log("PanelNavScript.Button_Left_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
@@ -231,7 +231,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Right_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Right_OnClick"));
+        Debug.Log("PanelNavScript.Button_Right_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
@@ -250,7 +250,7 @@ public class ToolbarNavScript : MonoBehaviour
 
     private void Button_Center_OnClick()
     {
-        Debug.Log(string.Format("PanelNavScript.Button_Center_OnClick"));
+        Debug.Log("PanelNavScript.Button_Center_OnClick");
 
         // Check mCurrentModalDialog
         if (Data.mApp.mCurrentModalDialog != null)
