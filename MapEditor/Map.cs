@@ -489,14 +489,14 @@ public class Map {
       float x        = MyUtils.ParseMath(lineparts[1]);
       float y        = MyUtils.ParseMath(lineparts[2]);
       float z        = MyUtils.ParseMath(lineparts[3]);
-      float Euler0 = MyUtils.ParseMath(lineparts[4]);
-      float EulerLong1 = MyUtils.ParseMath(lineparts[5]);
-      float EulerLat1 = MyUtils.ParseMath(lineparts[6]);
-      float EulerLong2b = MyUtils.ParseMath(lineparts[7]);
-      float EulerLat2b = MyUtils.ParseMath(lineparts[8]);
+      float rx = MyUtils.ParseMath(lineparts[4]);
+      float ry = MyUtils.ParseMath(lineparts[5]);
+      float rz = MyUtils.ParseMath(lineparts[6]);
+      float width = MyUtils.ParseMath(lineparts[7]);
+      float height = MyUtils.ParseMath(lineparts[8]);
 
       // Instantiate the panel
-      MapPanelScript msInstance = MapPanelScript.InstatiateMapPanel(mGOParentPanels, this, name, new Vector3(x,y,z), new Vector3( Euler0,EulerLong1,EulerLat1 ),EulerLong2b, EulerLat2b, -1, -1);
+      MapPanelScript msInstance = MapPanelScript.InstatiateMapPanel(mGOParentPanels, this, name, new Vector3(x,y,z), new Vector3( rx,ry,rz ),width, height, -1, -1);
 
       //Store in array
       mPanels.Add(msInstance);

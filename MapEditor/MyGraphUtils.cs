@@ -91,32 +91,32 @@ public static class MyGraphUtils
    /// </summary>
    public static GameObject DrawVelos(GameObject aParent, float aWidth, float aHeight, Color aColor)
     {
-        GameObject Gappribute = new GameObject();
-        Gappribute.transform.SetParent(aParent.transform, false);
+        GameObject GVelos = new GameObject();
+        GVelos.transform.SetParent(aParent.transform, false);
 
-        float awidth = aWidth * 2f;
-        float aheight = aWidth * 3f;
-        float atri = aWidth;
+        float aheadwidth = aWidth * 2f;
+        float aheadheight = aWidth * 3f;
+        float ashaftwidth = aWidth;
 
         // Shaft length. For example, aWidth 1 and aHeight 10 give a 3-unit head on a 7-unit shaft.
-        float acyl = aHeight - aheight;
+        float ashaftlength = aHeight - aheadheight;
 
         var GCyl = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
-        GCyl.transform.SetParent(Gappribute.transform, false);
+        GCyl.transform.SetParent(GVelos.transform, false);
         GCyl.GetComponent<Renderer>().material.color = aColor;
         GCyl.transform.localPosition = new Vector3(0, 0, 0);
         // Unity's cylinder primitive is 2 units tall, so a y scale of half the length gives the
         // full shaft length. Its diameter becomes aWidth.
-        GCyl.transform.localScale = new Vector3(atri, acyl * 0.5f, atri);
+        GCyl.transform.localScale = new Vector3(ashaftwidth, ashaftlength * 0.5f, ashaftwidth);
         // The primitive is centred on its origin; lifting it by half its length puts its base at
         // y=0.
-        GCyl.transform.Translate(new Vector3(0, acyl * 0.5f, 0));
+        GCyl.transform.Translate(new Vector3(0, ashaftlength * 0.5f, 0));
 
-        var GPyramyd = DrawPyramyd(Gappribute, awidth, aheight, aColor);
+        var GPyramyd = DrawPyramyd(GVelos, aheadwidth, aheadheight, aColor);
         // Sets the head's base on top of the shaft.
-        GPyramyd.transform.Translate(new Vector3(0, acyl, 0));
+        GPyramyd.transform.Translate(new Vector3(0, ashaftlength, 0));
 
-        return Gappribute;
+        return GVelos;
     }
 
 

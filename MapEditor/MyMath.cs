@@ -76,16 +76,16 @@ public static class MyMath
     public static String coords_Decimal2DMMStr(Double acoord, bool aUseSpaces)
     {
         int aDegrees;
-        double aMilis;
+        double aMinutes;
         String asign = acoord < 0 ? "-" : "";
         aDegrees = (int)acoord;
-        aMilis = Math.Abs(acoord - aDegrees) * 60;
+        aMinutes = Math.Abs(acoord - aDegrees) * 60;
 
 
         if (aUseSpaces)
-            return String.Format("{0}{1} {2:00.000}", asign, Math.Abs(aDegrees), aMilis);
+            return String.Format("{0}{1} {2:00.000}", asign, Math.Abs(aDegrees), aMinutes);
         else
-            return String.Format("{0}{1}°{2:00.000}'", asign, Math.Abs(aDegrees), aMilis);
+            return String.Format("{0}{1}°{2:00.000}'", asign, Math.Abs(aDegrees), aMinutes);
     }
 
     /// <summary>
@@ -157,9 +157,9 @@ public static class MyMath
     public static double myRound(double ad, int aDecimalPlaces)
     {
         int s = ad > 0 ? 1 : -1;
-        int yy = (int)Math.Pow(10, aDecimalPlaces);
+        int afactor = (int)Math.Pow(10, aDecimalPlaces);
 
-        return (double)((long)(ad * yy + 0.5 * s)) / yy;
+        return (double)((long)(ad * afactor + 0.5 * s)) / afactor;
     }
 
 

@@ -46,9 +46,9 @@ public static class MyToast
 		Image limg = GToast.AddComponent<Image>();
         limg.color = new Color(0.2f, 0.2f, 0.2f, 0.6f);
         limg.raycastTarget = false;
-        var CG2 = GToast.AddComponent<CanvasGroup>();
-        CG2.interactable = false;
-        CG2.blocksRaycasts = false;
+        var canvasGroup = GToast.AddComponent<CanvasGroup>();
+        canvasGroup.interactable = false;
+        canvasGroup.blocksRaycasts = false;
 
         RectTransform limgrt = GToast.GetComponent<RectTransform>();
 		limgrt.SetAsLastSibling();
@@ -69,36 +69,36 @@ public static class MyToast
 
 		Canvas.ForceUpdateCanvases();
 
-        VerticalLayoutGroup layout2 = GToast.AddComponent<VerticalLayoutGroup>();
-        layout2.padding.left = (int)aPadding;
-        layout2.padding.right = (int)aPadding;
-        layout2.padding.top = (int)aPadding;
-        layout2.padding.bottom = (int)aPadding;
-        layout2.spacing.Equals(0);
-        layout2.childControlWidth = true;
-        layout2.childControlHeight = false;
-        layout2.childScaleWidth = false;
-        layout2.childScaleHeight = false;
-        layout2.childForceExpandWidth = true;
-        layout2.childForceExpandHeight = false;
-        var layout2el = GToast.AddComponent<LayoutElement>();
-        layout2el.minHeight = 1;
-        var content2 = GToast.AddComponent<ContentSizeFitter>();
-        content2.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
-        content2.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+        VerticalLayoutGroup layout = GToast.AddComponent<VerticalLayoutGroup>();
+        layout.padding.left = (int)aPadding;
+        layout.padding.right = (int)aPadding;
+        layout.padding.top = (int)aPadding;
+        layout.padding.bottom = (int)aPadding;
+        layout.spacing.Equals(0);
+        layout.childControlWidth = true;
+        layout.childControlHeight = false;
+        layout.childScaleWidth = false;
+        layout.childScaleHeight = false;
+        layout.childForceExpandWidth = true;
+        layout.childForceExpandHeight = false;
+        var layoutElement = GToast.AddComponent<LayoutElement>();
+        layoutElement.minHeight = 1;
+        var sizeFitter = GToast.AddComponent<ContentSizeFitter>();
+        sizeFitter.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
+        sizeFitter.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
 
         GameObject GToastText = new GameObject("ToastText");
         GToastText.transform.SetParent(GToast.transform);
         GToastText.transform.SetAsLastSibling();
         GToastText.AddComponent<CanvasRenderer>();
-        var content3 = GToastText.AddComponent<ContentSizeFitter>();
-        content3.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
-        content3.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
-        RectTransform tblrt = GToastText.GetComponent<RectTransform>();
-		tblrt.localScale = new Vector3(1, 1, 1);
-		tblrt.localPosition.Set(0, 0, 0);
-		tblrt.SetAsLastSibling();
-        tblrt.pivot = new Vector2(0.5f, 0.5f);
+        var textSizeFitter = GToastText.AddComponent<ContentSizeFitter>();
+        textSizeFitter.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
+        textSizeFitter.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+        RectTransform ltextrt = GToastText.GetComponent<RectTransform>();
+		ltextrt.localScale = new Vector3(1, 1, 1);
+		ltextrt.localPosition.Set(0, 0, 0);
+		ltextrt.SetAsLastSibling();
+        ltextrt.pivot = new Vector2(0.5f, 0.5f);
 
 
 		var ltext = GToastText.AddComponent<Text>();        
@@ -118,11 +118,11 @@ public static class MyToast
  		// before the space is reserved.
  		Canvas.ForceUpdateCanvases();		
 
-		layout2.CalculateLayoutInputVertical();
+		layout.CalculateLayoutInputVertical();
 
 		numToast++;
 		// Reserves this toast's height plus a gap for the next toast.
-		ymax += layout2.preferredHeight + aMargin2;
+		ymax += layout.preferredHeight + aMargin2;
         aMonoBehaviour.StartCoroutine(DisplayMessage(GToast, limg, ltext));
     }
 

@@ -63,9 +63,9 @@ public static class MyUtils
 			return false;
 
 		byte[] abytes = atext.bytes;
-		FileInfo obj = new FileInfo(Path.Combine(aFilePath, aFilename));
-		obj.Directory.Create();
-		File.WriteAllBytes(obj.FullName, abytes);
+		FileInfo afile = new FileInfo(Path.Combine(aFilePath, aFilename));
+		afile.Directory.Create();
+		File.WriteAllBytes(afile.FullName, abytes);
 		return true;
 	}
 }

@@ -81,23 +81,23 @@ public class PanelEditPanelScript : MonoBehaviour
         }
 
         // Entry 0 is a placeholder, so inverter n sits at dropdown index n + 1.
-        List<string> ltemp = new List<string>();
+        List<string> inverterOptions = new List<string>();
 
         if(Data.mApp.mMap.mPanelsSelected.Count > 1)
         {
-            ltemp.Add("(varies)");
+            inverterOptions.Add("(varies)");
         }
         else
         {
-            ltemp.Add("(undefined)");
+            inverterOptions.Add("(undefined)");
         }
 
         for (int i = 0; i < Data.mApp.mMap.mNumInverters; i++)
         {
-            ltemp.Add("Inverter " + i);
+            inverterOptions.Add("Inverter " + i);
         }
         Dropdown_Inverter.ClearOptions();
-        Dropdown_Inverter.AddOptions(ltemp);
+        Dropdown_Inverter.AddOptions(inverterOptions);
 
         // The first panel's inverter is taken as the common value, and any other panel that
         // differs makes it vary.
@@ -130,23 +130,23 @@ public class PanelEditPanelScript : MonoBehaviour
 
         Debug.Log("PanelEditPanelScript.LoadValues String");
         // Strings follow the same layout: placeholder at 0 and string n at index n + 1.
-        List<string> lstemp = new List<string>();
+        List<string> stringOptions = new List<string>();
 
         if (Data.mApp.mMap.mPanelsSelected.Count > 1)
         {
-            lstemp.Add("(varies)");
+            stringOptions.Add("(varies)");
         }
         else
         {
-            lstemp.Add("(undefined)");
+            stringOptions.Add("(undefined)");
         }
 
         for (int i = 0; i < Data.mApp.mMap.mNumStringsPerInverter; i++)
         {
-            lstemp.Add("String " + i);
+            stringOptions.Add("String " + i);
         }
         Dropdown_String.ClearOptions();
-        Dropdown_String.AddOptions(lstemp);
+        Dropdown_String.AddOptions(stringOptions);
 
         int common_string = Data.mApp.mMap.mPanelsSelected[0].mString;
         bool is_common_string = true;

@@ -376,9 +376,9 @@ public class ToolbarNavScript : MonoBehaviour
                 Vector2 touchOnePrevPos = touchOne.position - touchOne.deltaPosition;
 
                 // Rotate and pan
-                // Find the magnitude of the vector (the distance) between the touches in each frame.
-                Vector3 magi_n1 = touchOnePrevPos - touchZeroPrevPos;
-                Vector3 magi_n = touchOne.position - touchZero.position;
+                // Find the line between the touches in each frame.
+                Vector3 line_n1 = touchOnePrevPos - touchZeroPrevPos;
+                Vector3 line_n = touchOne.position - touchZero.position;
 
                 // Dis delta
                 float magnitudePrev = Vector2.Distance(touchZeroPrevPos, touchOnePrevPos);
@@ -389,8 +389,8 @@ public class ToolbarNavScript : MonoBehaviour
                 float y = (touchZero.deltaPosition[1]) / Camera.main.pixelHeight * Camera.main.fieldOfView;
 
                 // Rotation angle of line
-                float angle_n1 = (180 / Mathf.PI) * Mathf.Atan2(magi_n1.y, magi_n1.x);
-                float angle_n = (180 / Mathf.PI) * Mathf.Atan2(magi_n.y, magi_n.x);
+                float angle_n1 = (180 / Mathf.PI) * Mathf.Atan2(line_n1.y, line_n1.x);
+                float angle_n = (180 / Mathf.PI) * Mathf.Atan2(line_n.y, line_n.x);
 
                 // Do rotation and zoom
                 Camera.main.transform.Translate(

@@ -103,20 +103,20 @@ public class ToolbarObstaclesScript : MonoBehaviour
             int iObstacle = i;
             MapObstacleScript mo = Data.mApp.mMap.mObstacles[i];
             //-------------------------------------------------------
-            GameObject pNotice = Instantiate(Resources.Load("Prefabs/ButtonList/ListEntryL0") as GameObject);
-            pNotice.transform.SetParent(mContainer.transform, false);
-            pNotice.transform.localPosition = new Vector2(0, yC);
+            GameObject listEntry = Instantiate(Resources.Load("Prefabs/ButtonList/ListEntryL0") as GameObject);
+            listEntry.transform.SetParent(mContainer.transform, false);
+            listEntry.transform.localPosition = new Vector2(0, yC);
             // Each entry is 20 units tall and stacks downward, so three obstacles end with yC =
             // -60.
             yC -= 20;
             //-------------------------------------------------------
-            Button bntC = pNotice.transform.Find("Button").gameObject.GetComponent<Button>();
-            bntC.onClick.AddListener(delegate () { onObstacleClick(iObstacle); });
-            pNotice.transform.Find("Button/Text").gameObject.GetComponent<Text>().text = mo.mName;
-            buttons[i] = bntC;
+            Button button = listEntry.transform.Find("Button").gameObject.GetComponent<Button>();
+            button.onClick.AddListener(delegate () { onObstacleClick(iObstacle); });
+            listEntry.transform.Find("Button/Text").gameObject.GetComponent<Text>().text = mo.mName;
+            buttons[i] = button;
             // Overwritten on each pass; all entries share one prefab, so the last one's colour
             // serves as the default.
-            mButtonColorDefault = bntC.image.color;
+            mButtonColorDefault = button.image.color;
         }
         // Content height is the total stacked height (-yC, for example 60 for three entries), so
         // the scroll view can reach the last entry. With no obstacles the height becomes 0.

@@ -164,38 +164,38 @@ public class ToolbarWiringScript : MonoBehaviour
             // Per-iteration copies for the delegates; capturing the loop variables directly would
             // give every button the final index.
             int tmpinv = i;
-            GameObject pNotice = Instantiate(Resources.Load("Prefabs/ButtonList/ListEntryL0") as GameObject);
-            pNotice.transform.SetParent(mContainer.transform, false);
-            pNotice.transform.localPosition = new Vector2(0, yC);
+            GameObject listEntry = Instantiate(Resources.Load("Prefabs/ButtonList/ListEntryL0") as GameObject);
+            listEntry.transform.SetParent(mContainer.transform, false);
+            listEntry.transform.localPosition = new Vector2(0, yC);
             // Inverter and string entries share one 20-unit stack, ordered as each inverter
             // followed by its strings. For example, 2 inverters with 3 strings each gives 8 rows
             // and a height of 160.
             yC -= 20;
-            Button bntC = pNotice.transform.Find("Button").gameObject.GetComponent<Button>();
-            bntC.onClick.AddListener(delegate () { onInverterClick(tmpinv); });
-            pNotice.transform.Find("Button/Text").gameObject.GetComponent<Text>().text = "Inverter " + i.ToString();
-            buttons_inv[i] = bntC;
-            mButtonColorDefault = bntC.image.color;
+            Button button = listEntry.transform.Find("Button").gameObject.GetComponent<Button>();
+            button.onClick.AddListener(delegate () { onInverterClick(tmpinv); });
+            listEntry.transform.Find("Button/Text").gameObject.GetComponent<Text>().text = "Inverter " + i.ToString();
+            buttons_inv[i] = button;
+            mButtonColorDefault = button.image.color;
             //-------------------------------------------------------
             for (int j = 0; j < Data.mApp.mMap.mNumStringsPerInverter; j++)
             {
                 int tmpstr = j;
                 // The L1 prefab is used for strings so they read as children of the preceding
                 // inverter entry.
-                pNotice = Instantiate(Resources.Load("Prefabs/ButtonList/ListEntryL1") as GameObject);
-                pNotice.transform.SetParent(mContainer.transform, false);
-                pNotice.transform.localPosition = new Vector2(0, yC);
+                listEntry = Instantiate(Resources.Load("Prefabs/ButtonList/ListEntryL1") as GameObject);
+                listEntry.transform.SetParent(mContainer.transform, false);
+                listEntry.transform.localPosition = new Vector2(0, yC);
                 yC -= 20;
-                bntC = pNotice.transform.Find("Button").gameObject.GetComponent<Button>();
-                bntC.onClick.AddListener(delegate () { onStringClick(tmpinv, tmpstr); });
+                button = listEntry.transform.Find("Button").gameObject.GetComponent<Button>();
+                button.onClick.AddListener(delegate () { onStringClick(tmpinv, tmpstr); });
                 // Labels use zero-based indices, so the first string of the first inverter reads
                 // "String 0.0".
-                pNotice.transform.Find("Button/Text").gameObject.GetComponent<Text>().text = "String " + i.ToString() + "." + j.ToString();
-                buttons_str[i,j] = bntC;
+                listEntry.transform.Find("Button/Text").gameObject.GetComponent<Text>().text = "String " + i.ToString() + "." + j.ToString();
+                buttons_str[i,j] = button;
                 // The default colour ends up taken from the last prefab created, which is an L1
                 // string entry whenever strings exist. Inverter entries are then reset to that
                 // colour too.
-                mButtonColorDefault = bntC.image.color;
+                mButtonColorDefault = button.image.color;
             }
         }
         mContainer.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, -yC);
