@@ -41,8 +41,8 @@ public class MapPresetScript : MonoBehaviour
 
         /* Root node of Preset */
         GameObject mGameObject = new GameObject(aName);
-        // Unlike obstacles and panels, the preset root is parented without keeping its world
-        // transform, so the parent's transform applies straight away.
+        // The preset root is parented without keeping its world transform, so the parent's
+        // transform applies straight away.
         mGameObject.transform.SetParent(aParent.transform, false);
         mGameObject.transform.localPosition = Map.POS_H2U(aPos);
         mGameObject.transform.localEulerAngles = Mathf.Rad2Deg * Map.ROT_H2U(aRot);

@@ -2,9 +2,9 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Slips that gave wrong results; each test failed before its mend.
+/// Results that were once wrong; each test failed before its fix.
 /// </summary>
-public class SlipTests
+public class RegressionTests
 {
     [Fact]
     public void DegreesAndDecimalMinutesWithSpaces()
